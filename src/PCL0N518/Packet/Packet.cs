@@ -1,0 +1,9 @@
+using System;
+
+namespace PCL0N518.Packet
+{
+    interface Packet
+    {
+        void ToArray(out byte[] Buffer);
+    }
+}
