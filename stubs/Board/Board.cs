@@ -49,6 +49,7 @@ namespace Stubs
             this.Master = posix_openpt(ReadWriteNoControllingTerminal);
             if (this.Master < 0 || grantpt(this.Master) != 0 || unlockpt(this.Master) != 0) throw new InvalidOperationException("No pseudo-terminal, error " + Marshal.GetLastWin32Error());
             this.Port = Marshal.PtrToStringAnsi(ptsname(this.Master));
+            // Held open, else reads on the master fail with EIO between the SDK's commands.
             this.Slave = open(this.Port, ReadWriteNoControllingTerminal);
             var Thread = new Thread(this.Run);
             Thread.IsBackground = true;
@@ -90,13 +91,13 @@ namespace Stubs
             if ((uint)(Frame[2] << 24 | Frame[3] << 16 | Frame[4] << 8 | Frame[5]) != this.Address) return;
             byte Confirmation = 0x02;
             var Parameters = new byte[0];
-            if (Frame[6] != 0x01 || Frame.Length < 12 || Sum(Frame.Skip(6).Take(Frame.Length - 8)) != (Frame[Frame.Length - 2] << 8 | Frame[Frame.Length - 1])) { }
-            else if (Frame[9] == 0x01 && Frame.Length == 15 && Frame[10] >= 1 && Frame[10] <= 18)
+            var Valid = Frame[6] == 0x01 && Frame.Length >= 12 && Sum(Frame.Skip(6).Take(Frame.Length - 8)) == (Frame[Frame.Length - 2] << 8 | Frame[Frame.Length - 1]);
+            if (Valid && Frame[9] == 0x01 && Frame.Length == 15 && Frame[10] >= 1 && Frame[10] <= 18)
             {
                 this.LockClosing[Frame[10] - 1] = Environment.TickCount64 + (Frame[11] << 8 | Frame[12]);
                 Confirmation = 0x00;
             }
-            else if (Frame[9] == 0x02)
+            else if (Valid && Frame[9] == 0x02)
             {
                 var Status = this.Status;
                 Parameters = new byte[] { (byte)(Status >> 32), (byte)(Status >> 24), (byte)(Status >> 16), (byte)(Status >> 8), (byte)Status };
