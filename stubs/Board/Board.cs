@@ -27,7 +27,7 @@ namespace Stubs
 
         private const int ReadWriteNoControllingTerminal = 0x102;
         public string Port { get; private set; }
-        public uint Address { get; private set; }
+        private uint Address { get; set; }
         private ulong Doors { get; set; }
         private long[] LockClosing { get; set; }
         private int Master { get; set; }
@@ -75,8 +75,9 @@ namespace Stubs
                         Frame.RemoveAt(0);
                         continue;
                     }
-                    if (Frame.Count < 9 || Frame.Count < 9 + (Frame[7] << 8 | Frame[8])) break;
+                    if (Frame.Count < 9) break;
                     var Length = 9 + (Frame[7] << 8 | Frame[8]);
+                    if (Frame.Count < Length) break;
                     this.Answer(Frame.GetRange(0, Length).ToArray());
                     Frame.RemoveRange(0, Length);
                 }
