@@ -69,7 +69,7 @@ namespace PCL0N518.Threading
             if (this.Started != null) this.Started(this, new EventArgs());
             var Stopwatch = new System.Diagnostics.Stopwatch();
             Stopwatch.Start();
-            while (this.Delay > 0 && !this.Stoped && (Stopwatch.Elapsed.TotalMilliseconds % 10000) < this.Delay) System.Threading.Thread.Sleep(1);
+            while (this.Delay > 0 && !this.Stoped && Stopwatch.Elapsed.TotalMilliseconds < this.Delay) System.Threading.Thread.Sleep(1);
             Stopwatch.Stop();
             long Step = 1;
             while (!this.Stoped)
@@ -80,7 +80,7 @@ namespace PCL0N518.Threading
                     if (this.Tick != null) this.Tick(this, new TimerEventArgs(Step));
                     Stopwatch.Reset();
                     Stopwatch.Start();
-                    while (this.Interval > 0 && !this.Stoped && (Stopwatch.Elapsed.TotalMilliseconds % 10000) < this.Interval) System.Threading.Thread.Sleep(1);
+                    while (this.Interval > 0 && !this.Stoped && Stopwatch.Elapsed.TotalMilliseconds < this.Interval) System.Threading.Thread.Sleep(1);
                     Stopwatch.Stop();
                     Step++;
                     if (this.Count > 0 && Step > this.Count) break;
