@@ -28,16 +28,16 @@ namespace PCL0N518.Packet
             Stream.Add((byte)(this.Address >> 16));
             Stream.Add((byte)(this.Address >> 8));
             Stream.Add((byte)this.Address);
-            Stream.Add((byte)this.Identifier);
+            Stream.Add(this.Identifier);
             var Length = (ushort)((this.Parameters != null ? this.Parameters.Length : 0) + 3);
             Stream.Add((byte)(Length >> 8));
             Stream.Add((byte)Length);
-            Stream.Add((byte)this.Confirmation);
-            ushort CheckSum = (ushort)((ushort)this.Identifier + (ushort)(Length >> 8) + (byte)Length + (byte)this.Confirmation);
+            Stream.Add(this.Confirmation);
+            ushort CheckSum = (ushort)(this.Identifier + (Length >> 8) + (byte)Length + this.Confirmation);
             for (var a = 0; this.Parameters != null && a < this.Parameters.Length; a++)
             {
                 Stream.Add(this.Parameters[a]);
-                CheckSum = (ushort)(CheckSum + (ushort)this.Parameters[a]);
+                CheckSum = (ushort)(CheckSum + this.Parameters[a]);
             }
             Stream.Add((byte)(CheckSum >> 8));
             Stream.Add((byte)CheckSum);
@@ -49,17 +49,17 @@ namespace PCL0N518.Packet
             {
                 var Header = BitConverter.ToUInt16(new byte[2] { Buffer[1], Buffer[0] }, 0);
                 var Address = BitConverter.ToUInt32(new byte[4] { Buffer[5], Buffer[4], Buffer[3], Buffer[2] }, 0);
-                var Identifier = (byte)Buffer[6];
+                var Identifier = Buffer[6];
                 var Length = (UInt32)BitConverter.ToUInt16(new byte[2] { Buffer[8], Buffer[7] }, 0);
-                var Confirmation = (byte)Buffer[9];
+                var Confirmation = Buffer[9];
                 byte[] Parameters = null;
                 for (var a = 0; a < (Length - 3); a++)
                 {
                     Parameters = Parameters == null ? new byte[] { } : Parameters;
                     Array.Resize(ref Parameters, Parameters.Length + 1);
-                    Parameters[a] = (byte)Buffer[10 + a];
+                    Parameters[a] = Buffer[10 + a];
                 }
-                var CheckSum = BitConverter.ToUInt16(new byte[2] { Buffer[(int)(10 + Length - 2)], Buffer[(int)(10 + Length - 3)] }, 0);
+                var CheckSum = BitConverter.ToUInt16(new byte[2] { Buffer[10 + Length - 2], Buffer[10 + Length - 3] }, 0);
 
                 Acknowledge = new Acknowledge(Header, Address, Identifier, Confirmation, Parameters);
 

@@ -28,16 +28,16 @@ namespace PCL0N518.Packet
             Stream.Add((byte)(this.Address >> 16));
             Stream.Add((byte)(this.Address >> 8));
             Stream.Add((byte)this.Address);
-            Stream.Add((byte)this.Identifier);
+            Stream.Add(this.Identifier);
             var Length = (ushort)((this.Parameters != null ? this.Parameters.Length : 0) + 3);
             Stream.Add((byte)(Length >> 8));
             Stream.Add((byte)Length);
-            Stream.Add((byte)this.Instruction);
-            ushort CheckSum = (ushort)((ushort)this.Identifier + (ushort)(Length >> 8) + (byte)Length + (byte)this.Instruction);
+            Stream.Add(this.Instruction);
+            ushort CheckSum = (ushort)(this.Identifier + (Length >> 8) + (byte)Length + this.Instruction);
             for (var a = 0; this.Parameters != null && a < this.Parameters.Length; a++)
             {
                 Stream.Add(this.Parameters[a]);
-                CheckSum = (ushort)(CheckSum + (ushort)this.Parameters[a]);
+                CheckSum = (ushort)(CheckSum + this.Parameters[a]);
             }
             Stream.Add((byte)(CheckSum >> 8));
             Stream.Add((byte)CheckSum);

@@ -26,15 +26,15 @@ namespace PCL0N518.Packet
             Stream.Add((byte)(this.Address >> 16));
             Stream.Add((byte)(this.Address >> 8));
             Stream.Add((byte)this.Address);
-            Stream.Add((byte)this.Identifier);
+            Stream.Add(this.Identifier);
             var Length = (ushort)((this.Values != null ? this.Values.Length : 0) + 2);
             Stream.Add((byte)(Length >> 8));
             Stream.Add((byte)Length);
-            ushort CheckSum = (ushort)((ushort)this.Identifier + (ushort)(Length >> 8) + (byte)Length);
+            ushort CheckSum = (ushort)(this.Identifier + (Length >> 8) + (byte)Length);
             for (var a = 0; this.Values != null && a < this.Values.Length; a++) 
             {
                 Stream.Add(this.Values[a]);
-                CheckSum = (ushort)(CheckSum + (ushort)this.Values[a]);
+                CheckSum = (ushort)(CheckSum + this.Values[a]);
             }
             Stream.Add((byte)(CheckSum >> 8));
             Stream.Add((byte)CheckSum);
@@ -46,16 +46,16 @@ namespace PCL0N518.Packet
             {
                 var Header = BitConverter.ToUInt16(new byte[2] { Buffer[1], Buffer[0] }, 0);
                 var Address = BitConverter.ToUInt32(new byte[4] { Buffer[5], Buffer[4], Buffer[3], Buffer[2] }, 0);
-                var Identifier = (byte)Buffer[6];
+                var Identifier = Buffer[6];
                 var Length = (UInt32)BitConverter.ToUInt16(new byte[2] { Buffer[8], Buffer[7] }, 0);
                 byte[] Values = null;
                 for (var a = 0; a < (Length - 2); a++)
                 {
                     Values = Values == null ? new byte[] { } : Values;
                     Array.Resize(ref Values, Values.Length + 1);
-                    Values[a] = (byte)Buffer[9 + a];
+                    Values[a] = Buffer[9 + a];
                 }
-                var CheckSum = BitConverter.ToUInt16(new byte[2] { Buffer[(int)(9 + Length - 1)], Buffer[(int)(9 + Length - 2)] }, 0);
+                var CheckSum = BitConverter.ToUInt16(new byte[2] { Buffer[9 + Length - 1], Buffer[9 + Length - 2] }, 0);
 
                 Data = new Data(Header, Address, Identifier, Values);
 
